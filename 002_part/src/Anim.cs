@@ -1,0 +1,9 @@
+using System;
+
+[System.Serializable]
+public class Anim {
+
+    public CellObject source;
+
+    public Anim () {}
+}
