@@ -1,0 +1,5 @@
+public enum AttackStyle
+{
+	Projectile,
+	LaserBeam
+}

@@ -1,0 +1,5 @@
+public enum AudioPlayerType
+{
+	BGM,
+	Effects
+}

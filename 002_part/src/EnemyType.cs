@@ -1,0 +1,8 @@
+public enum EnemyType
+{
+	Soldier,
+	Bomber,
+	Sniper,
+	Heavy,
+	SuperSoldier
+}

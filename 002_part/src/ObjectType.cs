@@ -1,0 +1,8 @@
+public enum ObjectType
+{
+	Player,
+	Obstacle,
+	Exit,
+	DataCube,
+	Enemy
+}

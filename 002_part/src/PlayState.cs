@@ -1,0 +1,9 @@
+public enum PlayState
+{
+	Playing,
+	Paused,
+	ExitReached,
+	DataCubeReached,
+	AllEnemiesDestroyed,
+	PlayerDead
+}

@@ -1,0 +1,7 @@
+public enum Turn
+{
+	Player,
+	PlayerAnimation,
+	AI,
+	AIAnimation
+}

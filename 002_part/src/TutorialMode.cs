@@ -1,0 +1,9 @@
+public enum TutorialMode
+{
+	Movement,
+	HyperJump,
+	Enemy,
+	Inspection,
+	NeutronCannon,
+	Complete
+}
