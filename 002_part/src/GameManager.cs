@@ -593,6 +593,7 @@ public class GameManager : MonoBehaviour
             foreach (var enemy in enemyList)
             {
                 List<Cell> movementCells = util.MovementCellsForObject(enemy);
+                Cell enemyCell = grid.ObjectCellDict()[enemy];
                 List<Cell> figtingMovements = new List<Cell>();
                 List<Cell> safestMovements = new List<Cell>();
                 
@@ -627,7 +628,6 @@ public class GameManager : MonoBehaviour
                 else if (movementCells.Count > 0)
                 {
                     Cell playerCell = grid.ObjectCellDict()[player];
-                    Cell enemyCell = grid.ObjectCellDict()[enemy];
                     // With a distance of 2 or less the enemy backs off; from 3 or more it closes
                     // in. So an enemy two cells away that cannot attack still retreats.
                     if (util.DistanceBetween(playerCell, enemyCell) <= 2)
