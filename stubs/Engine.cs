@@ -27,6 +27,8 @@ namespace UnityEngine
 
 		public static void Destroy(Object obj) => Engine.pendingDestroys.Add(obj);
 
+		public static void DestroyImmediate(Object obj) => Engine.DestroyNow(obj);
+
 		public static Object FindObjectOfType(Type type) => FindObjectsOfType(type).FirstOrDefault();
 
 		public static Object[] FindObjectsOfType(Type type)
@@ -376,7 +378,7 @@ namespace UnityEngine
 					coroutine.done = true;
 		}
 
-		static void DestroyNow(Object obj)
+		internal static void DestroyNow(Object obj)
 		{
 			if (obj.destroyed)
 				return;

@@ -10,12 +10,17 @@ using Xunit;
 
 public static class Play
 {
-	static StringWriter output;
+	static StringWriter output, errors;
 
 	/// <summary>
 	/// What the game and the host printed since Fresh.
 	/// </summary>
 	public static string Printed => output.ToString();
+
+	/// <summary>
+	/// What the engine logged as errors since Fresh.
+	/// </summary>
+	public static string Errors => errors.ToString();
 
 	/// <summary>
 	/// A new process on a new data folder, with the host's scenes registered.
@@ -27,6 +32,7 @@ public static class Play
 		TutorialManager.mode = TutorialMode.Movement;
 		NewProcess();
 		Console.SetOut(output = new StringWriter());
+		Console.SetError(errors = new StringWriter());
 	}
 
 	/// <summary>

@@ -97,6 +97,7 @@ public class StageTests
 		Assert.Equal("150", Play.Label("bomberTotal"));
 		Assert.Equal("150", Play.Label("totalScore"));
 		Assert.Equal(1, Advertisement.ShowCount);
+		Assert.Empty(Play.Errors);
 		Host.Execute("press ReturnToMenuAction");
 		Assert.Equal("Best: Sector 1, 150", Play.Label("bestScore"));
 	}

@@ -47,9 +47,9 @@ public class AttackAnimation : Anim
 		GridManager grid = (GridManager)Object.FindObjectOfType(typeof(GridManager));
 		grid.ObjectCellDict()[target].occupant = null;
 		grid.RemoveFromObjectCellDict(target);
-		// Deactivated first, so the manager no longer finds it among the enemies.
+		// Gone at once, so the managers see neither it nor its cell for the rest of the frame.
 		target.gameObject.SetActive(false);
-		Object.Destroy(target.gameObject);
+		Object.DestroyImmediate(target.gameObject);
 		GameObject manager = GameObject.FindGameObjectWithTag(Constants.MANAGER_TAG);
 		if (target.type == ObjectType.Player)
 			manager.SendMessage("PlayerDied");
