@@ -1,7 +1,6 @@
 // Stands in for the engine's math types: Vector2, Vector3, Quaternion, Color, Mathf and Random.
 using System;
 
-#pragma warning disable CS0660, CS0661
 namespace UnityEngine
 {
 	public struct Vector2
@@ -41,11 +40,6 @@ namespace UnityEngine
 		public static Vector3 operator *(Vector3 a, float d) => new Vector3(a.x * d, a.y * d, a.z * d);
 
 		public static Vector3 operator /(Vector3 a, float d) => new Vector3(a.x / d, a.y / d, a.z / d);
-
-		// Nearly equal counts as equal, as in the engine.
-		public static bool operator ==(Vector3 a, Vector3 b) => Dot(a - b, a - b) < 9.99999944E-11f;
-
-		public static bool operator !=(Vector3 a, Vector3 b) => !(a == b);
 
 		public static float Dot(Vector3 a, Vector3 b) => a.x * b.x + a.y * b.y + a.z * b.z;
 
@@ -100,10 +94,6 @@ namespace UnityEngine
 		public static Color green => new Color(0, 1, 0);
 
 		public static Color red => new Color(1, 0, 0);
-
-		public static bool operator ==(Color x, Color y) => x.r == y.r && x.g == y.g && x.b == y.b && x.a == y.a;
-
-		public static bool operator !=(Color x, Color y) => !(x == y);
 	}
 
 	public static class Mathf
