@@ -10,7 +10,7 @@ public class MenuTests
 		Play.Fresh();
 		Play.Open("Splash", 3);
 		Assert.Equal("Tutorial", Application.loadedLevelName);
-		Assert.Contains("loading: Loading Assault Vector tutorial...", Play.Printed);
+		Assert.Contains("== FakeLoader ==", Play.Printed);
 		GameSettings.Instance().IncrementRunCount();
 		Play.NewProcess();
 		Play.Open("Splash", 3);

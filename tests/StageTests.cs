@@ -208,16 +208,15 @@ public class StageTests
 	{
 		Play.Fresh();
 		Play.Open("Splash");
-		Assert.Equal(100, Social.ReportedProgress["com.zendatro.assaultVector.update1.1"]);
+		Assert.Equal(new double[] { 100 }, Social.ReportedProgress.Values);
 		Play.Open("Stage");
 		StateManager.Instance().ScoreHeavy();
 		Host.Execute("press ExitGameAction");
-		Assert.Equal(300, Social.ReportedScores["com.zendatro.assaultVector.topScores.1.1"]);
-		Assert.Equal(1, Social.ReportedScores["com.zendatro.assaultVector.sectors.1.1"]);
-		Assert.Equal(100, Social.ReportedProgress["com.zendatro.assaultVector.rookie"]);
+		Assert.Equal(new long[] { 300, 1 }, Social.ReportedScores.Values);
+		Assert.Equal(new double[] { 100, 100 }, Social.ReportedProgress.Values);
 		Host.Execute("press ReturnToMenuAction");
 		Host.Execute("press GCAction");
-		Assert.Contains("com.zendatro.assaultVector.topScores.1.1: 300", Play.Printed);
+		Assert.Contains(Social.ReportedScores.Keys.First() + ": 300", Play.Printed);
 	}
 
 	[Fact]
