@@ -885,6 +885,7 @@ public class GameManager : MonoBehaviour
         {
             yield return new WaitForSeconds(1);
             PlayerReachedDataCube();
+            yield break;
         }
         else
         {
@@ -986,7 +987,7 @@ public class GameManager : MonoBehaviour
         // Wait until the SDK is initialized and ready to show ads.
         while (!Advertisement.isInitialized || !Advertisement.IsReady())
         {
-            yield return new WaitForSeconds(0.5f);
+            yield return null;
         }
 
         Advertisement.Show();
