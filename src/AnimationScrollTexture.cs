@@ -14,7 +14,7 @@ public class AnimationScrollTexture : UnityEngine.MonoBehaviour {
         // same however often FixedUpdate runs. At Speed 0.25 it reaches -1 after 4 seconds, which
         // is one full texture height.
         float offset = UnityEngine.Time.time * -Speed;
-        ((UnityEngine.Component)this).GetComponent<UnityEngine.Renderer>().material.mainTextureOffset = new UnityEngine.Vector2(0F, offset);
+        GetComponent<UnityEngine.Renderer>().material.mainTextureOffset = new UnityEngine.Vector2(0F, offset);
     }
 
     public virtual void Main() {

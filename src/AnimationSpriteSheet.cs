@@ -27,8 +27,8 @@ public class AnimationSpriteSheet : UnityEngine.MonoBehaviour {
         // at 0.25s, index 6 gives u=2 and v=1, so the offset is (0.5, 0) and the size is (0.25,
         // 0.5).
         UnityEngine.Vector2 offset = new UnityEngine.Vector2(u * size.x, 1 - size.y - v * size.y);
-        ((UnityEngine.Component)this).GetComponent<UnityEngine.Renderer>().material.SetTextureOffset("_MainTex", offset);
-        ((UnityEngine.Component)this).GetComponent<UnityEngine.Renderer>().material.SetTextureScale("_MainTex", size);
+        GetComponent<UnityEngine.Renderer>().material.SetTextureOffset("_MainTex", offset);
+        GetComponent<UnityEngine.Renderer>().material.SetTextureScale("_MainTex", size);
     }
 
     public virtual void Main() {

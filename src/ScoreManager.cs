@@ -21,9 +21,9 @@ public class ScoreManager
 		Social.localUser.Authenticate (success => AuthenticateUserCallback(success));
 	}
 	
-	internal static void AuthenticateUserCallback (object success)
+	internal static void AuthenticateUserCallback (bool success)
 	{
-		if ((bool)success) {
+		if (success) {
 			Debug.Log ("Authentication successful");
 			string userInfo = "Username: " + Social.localUser.userName +
 				"\nUser ID: " + Social.localUser.id +
@@ -114,7 +114,7 @@ public class ScoreManager
 		
 		if (Social.localUser.authenticated)
 		{
-			Social.ReportProgress (achievementID, (double)progress, result =>
+			Social.ReportProgress (achievementID, progress, result =>
 				{
 					Debug.Log(result ? "Reported achievement" : "Failed to report achievement");
 				});
