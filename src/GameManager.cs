@@ -258,9 +258,7 @@ public class GameManager : MonoBehaviour
 
     private CellObject GenerateAndPositionPlayer() 
     {
-        CellObject player = null;
-        
-        player = (CellObject)Instantiate(playerPrefab).GetComponent(typeof(CellObject));
+        CellObject player = (CellObject)Instantiate(playerPrefab).GetComponent(typeof(CellObject));
 
         int maxQ = grid.MaxQ();
         int minR = grid.MinRForQ(maxQ);
@@ -294,7 +292,7 @@ public class GameManager : MonoBehaviour
         cellObject.transform.position = cell.transform.position;
 
         Vector3 objectPosition = cellObject.transform.position;
-        float occupantPos = objectPosition.y = animQueue.cellOccupantYPos;
+        objectPosition.y = animQueue.cellOccupantYPos;
 
         cellObject.transform.position = objectPosition;
     }
@@ -584,7 +582,6 @@ public class GameManager : MonoBehaviour
     private void AIPass2(List<CellObject> enemyList) 
     {       
         List<Cell> playerRanges = null;
-        List<Cell> allEnemyCells = null;
 
         if (player != null)
         {
@@ -964,11 +961,9 @@ public class GameManager : MonoBehaviour
 
     public virtual void OnApplicationPause(bool pauseStatus)
     {
-        bool pauseGame = true;
-        
         // True means the app is going to the background. Player stats are stored and written to
         // file then, but only while a player exists.
-        if (pauseStatus == pauseGame && player != null)
+        if (pauseStatus && player != null)
         {
             StateManager.Instance().StorePlayerState(player.playerStats);
             StateManager.Instance().SaveToFile();

@@ -8,9 +8,6 @@ using UnityEngine;
 [Serializable]
 public class GameSettings
 {
-  /**
-   * @Serializable : false
-   */
   [NonSerialized]
   static GameSettings instance;
   

@@ -340,8 +340,7 @@ public class TutorialManager : Manager
   /// </summary>
   CellObject GenerateAndPositionPlayer()
   {
-    CellObject playerCell;
-    playerCell = (CellObject)Instantiate(playerPrefab).GetComponent(typeof(CellObject));
+    CellObject playerCell = (CellObject)Instantiate(playerPrefab).GetComponent(typeof(CellObject));
     // The player starts next to the cell with the largest q and the smallest r for that q.
     int q = grid.MaxQ();
     int r = grid.MinRForQ(q);
@@ -384,9 +383,8 @@ public class TutorialManager : Manager
     cellObject.transform.position = cell.transform.position;
     // Every occupant sits at the animation queue's shared height, so the animations and the placed
     // objects line up.
-    float newYPos = animQueue.cellOccupantYPos;
     Vector3 pos = cellObject.transform.position;
-    pos.y = newYPos;
+    pos.y = animQueue.cellOccupantYPos;
     cellObject.transform.position = pos;
   }
   
