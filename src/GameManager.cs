@@ -273,8 +273,8 @@ public class GameManager : MonoBehaviour
     {
         //skip cells that player could move
         List<Cell> nonMovementCells = util.NeighbourCells(grid.ObjectCellDict()[player].r, grid.ObjectCellDict()[player].q, 2, 0);
-        List<Cell> allEmptyCellsBeforeObstacles = util.AllEmptyCells();
-        IList<Cell> emptyCells = allEmptyCellsBeforeObstacles.Except(nonMovementCells).ToList();
+        List<Cell> allEmptyCells = util.AllEmptyCells();
+        IList<Cell> emptyCells = allEmptyCells.Except(nonMovementCells).ToList();
 
         List<CellObject> unsortedEnemyList = UnsortedEnemyList();
 
@@ -316,10 +316,10 @@ public class GameManager : MonoBehaviour
         {
             if (player != null) 
             {
-                var playerState = player.playerStats;
-                ui.UpdateHealthLabel(playerState.health.current, playerState.health.max);
-                ui.UpdateJumpAmmoLabel(playerState.jump.current, playerState.jump.max);
-                ui.UpdateMegaAttackAmmoLabel(playerState.megaAttack.current, playerState.megaAttack.max);
+                var playerStats = player.playerStats;
+                ui.UpdateHealthLabel(playerStats.health.current, playerStats.health.max);
+                ui.UpdateJumpAmmoLabel(playerStats.jump.current, playerStats.jump.max);
+                ui.UpdateMegaAttackAmmoLabel(playerStats.megaAttack.current, playerStats.megaAttack.max);
             }                
             else 
                 ui.UpdateHealthLabel(0, 0);
@@ -484,19 +484,19 @@ public class GameManager : MonoBehaviour
 
     public virtual void ProcessInput()
     {
-        var playerState = player.playerStats;
+        var playerStats = player.playerStats;
 
         // The UI is refreshed every frame for the current mode before the tap is handled.
         switch (playerMode)
         {
             case PlayerMode.Normal:
-                ui.ShowNormalState(playerState.jump.current, playerState.megaAttack.current);
+                ui.ShowNormalState(playerStats.jump.current, playerStats.megaAttack.current);
                 break;
             case PlayerMode.Jump:
-                ui.ShowJumpState(playerState.megaAttack.current);
+                ui.ShowJumpState(playerStats.megaAttack.current);
                 break;
             case PlayerMode.MegaAttack:
-                ui.ShowMegaAttackState(playerState.jump.current);
+                ui.ShowMegaAttackState(playerStats.jump.current);
                 break;
         }
 
@@ -591,7 +591,7 @@ public class GameManager : MonoBehaviour
             {
                 List<Cell> movementCells = util.MovementCellsForObject(enemy);
                 Cell enemyCell = grid.ObjectCellDict()[enemy];
-                List<Cell> figtingMovements = new List<Cell>();
+                List<Cell> fightingMovements = new List<Cell>();
                 List<Cell> safestMovements = new List<Cell>();
                 
                 foreach (Cell cell in movementCells)
@@ -606,7 +606,7 @@ public class GameManager : MonoBehaviour
                     // are empty.
                     if (enemyAttackCells.Contains(CurrentPlayerCell()))
                     {
-                       figtingMovements.Add(cell);
+                       fightingMovements.Add(cell);
                     }
                     else if (enemyAttackCells.Intersect(playerRanges).Any())
                     {
@@ -614,10 +614,10 @@ public class GameManager : MonoBehaviour
                     }
                 }
                 Cell cellToMoveTo = null;
-                if (figtingMovements.Count > 0) {
+                if (fightingMovements.Count > 0) {
                     // Among the attacking cells, the one farthest from the player is chosen, so
                     // the enemy keeps as much distance as its reach allows.
-                    cellToMoveTo = util.CellFarthestFrom(grid.ObjectCellDict()[player], figtingMovements);
+                    cellToMoveTo = util.CellFarthestFrom(grid.ObjectCellDict()[player], fightingMovements);
                 }
                 else if (safestMovements.Count > 0) {
                     cellToMoveTo = safestMovements[UnityEngine.Random.Range(0, safestMovements.Count)];

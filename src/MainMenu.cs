@@ -49,12 +49,12 @@ public class MainMenu : MonoBehaviour
 	
 	void DisplayRatingAlertIfReqd ()
 	{
-		var args = GameSettings.Instance();
-		if (args.IsRatingReceived() == false)
+		var settings = GameSettings.Instance();
+		if (settings.IsRatingReceived() == false)
 		{
 			// Asks on every run count that is a multiple of ASK_FOR_RATING_AFTER, until a rating
 			// is recorded.
-			if(args.GetRunCount() % Constants.ASK_FOR_RATING_AFTER == 0)
+			if(settings.GetRunCount() % Constants.ASK_FOR_RATING_AFTER == 0)
 			{
 				Debug.Log("Asking user to rate the game");
 				EasyAlert.ShowNativeAlert(0, AlertStyle.Classic, "Having fun?", "Please rate Assault Vector on the App Store & help us rise up the charts.", "Sure!", new string[]{"Not now", "Don't ask me again"});

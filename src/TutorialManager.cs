@@ -340,15 +340,15 @@ public class TutorialManager : Manager
   /// </summary>
   CellObject GenerateAndPositionPlayer()
   {
-    CellObject playerCell = (CellObject)Instantiate(playerPrefab).GetComponent(typeof(CellObject));
+    CellObject playerObject = (CellObject)Instantiate(playerPrefab).GetComponent(typeof(CellObject));
     // The player starts next to the cell with the largest q and the smallest r for that q.
     int q = grid.MaxQ();
     int r = grid.MinRForQ(q);
     List<Cell> cells = util.NeighbourCells(r, q, 1, 0);
     // The start cell is chosen at random among that cell's immediate neighbours.
     Cell cell = cells[UnityEngine.Random.Range(0, cells.Count)];
-    PositionLogicallyAndPhysically(playerCell, cell);
-    return playerCell;
+    PositionLogicallyAndPhysically(playerObject, cell);
+    return playerObject;
   }
   
   /// <summary>
@@ -357,7 +357,7 @@ public class TutorialManager : Manager
   /// </summary>
   void GenerateAndPositionEnemySoldier(int radius)
   {
-    CellObject enemyCell =
+    CellObject enemy =
       (CellObject)Instantiate(enemySoldierPrefab).GetComponent(typeof(CellObject));
     // Like the exit, the enemy is placed relative to the player's current cell, so the player must
     // already be on the grid.
@@ -369,7 +369,7 @@ public class TutorialManager : Manager
       radius - 1
     );
     Cell cell = cells[UnityEngine.Random.Range(0, cells.Count)];
-    PositionLogicallyAndPhysically(enemyCell, cell);
+    PositionLogicallyAndPhysically(enemy, cell);
   }
   
   /// <summary>
