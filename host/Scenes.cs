@@ -196,7 +196,7 @@ public static class Scenes
 		grid.columns = 7;
 		grid.tilePrefab = tile;
 		var manager = new GameObject("manager");
-		manager.tag = "Manager";
+		manager.tag = Constants.MANAGER_TAG;
 		manager.AddComponent<AnimationQueue>();
 		var sounds = manager.AddComponent<SoundManager>();
 		sounds.laser = new AudioClip { name = "laser" };
